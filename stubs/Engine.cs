@@ -94,7 +94,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None = 0, Space = 32, I = 105, LeftShift = 304, Mouse0 = 323, Mouse1, Mouse2 }
+    public enum KeyCode { None = 0, Space = 32, I = 105, LeftShift = 304, Mouse0 = 323, Mouse1 }
 
     /// <summary>Fed by the host: a key or button is down only in the first frame it is held, up only in the frame it is let go.</summary>
     public static class Input
