@@ -61,8 +61,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A non-kinematic body that touches a collider without a Rigidbody rests; any other falls and
-        /// moves by its velocity. Then each pair that starts to touch, one of them non-kinematic, gets
+        /// A kinematic body keeps still, its velocity zeroed; a non-kinematic one that touches a collider
+        /// without a Rigidbody rests; any other falls and moves by its velocity. Then each pair that starts to touch, one of them non-kinematic, gets
         /// OnCollisionEnter on both sides, once until they part.
         /// </summary>
         internal static void Simulate(float dt)

@@ -12,6 +12,8 @@ using Xunit;
 /// <summary>One test a job, through the scenes as the example builds them, fed input frame by frame.</summary>
 public class JobTests
 {
+    // The ball tag for each of EneMove's colour numbers.
+    static readonly string[] BallTags = { "black", "white", "red", "blue", "yellow" };
     readonly List<string> log = new List<string>();
 
     public JobTests()
@@ -50,9 +52,8 @@ public class JobTests
     // creature just before the gun, so no other stands between; at y -4.5 a slam does not move it.
     static void Pelt(EneMove target, bool matching)
     {
-        string[] colours = { "black", "white", "red", "blue", "yellow" };
         GameObject[] prefabs = GameManager.GM.ballPrefabs;
-        Load(Enumerable.Range(0, prefabs.Length).First(i => (prefabs[i].name == colours[target.myColorNumber]) == matching));
+        Load(Enumerable.Range(0, prefabs.Length).First(i => (prefabs[i].name == BallTags[target.myColorNumber]) == matching));
         Vector3 ahead = One<Guncontrol>().tipOfGun.transform.position + Vector3.forward * 0.6f;
         target.transform.position = new Vector3(ahead.x, -4.5f, ahead.z);
         Do("click 0", "wait 0.3");
@@ -209,9 +210,8 @@ public class JobTests
         Pelt(creature, false);
         Assert.False(creature == null);
         Assert.Equal(health, creature.health);
-        string[] colours = { "black", "white", "red", "blue", "yellow" };
         GameObject[] prefabs = GameManager.GM.ballPrefabs;
-        Object.Instantiate(prefabs.First(p => p.name == colours[creature.myColorNumber]), creature.transform.position, Quaternion.identity);
+        Object.Instantiate(prefabs.First(p => p.name == BallTags[creature.myColorNumber]), creature.transform.position, Quaternion.identity);
         Do("wait 0.1");
         Assert.False(creature == null);
         Assert.Equal(health, creature.health);
