@@ -136,9 +136,8 @@ public class EneMove : MonoBehaviour {
             // Sways around z with a swing of angle degrees; smaller period gives a faster wobble
             // for younger creatures.
             float scale = Mathf.Sin(time / period);
-            // Quaternion x and y are components, not Euler degrees, so those axes end up near zero
-            // rather than kept.
-            transform.localRotation = Quaternion.Euler(new Vector3(transform.localRotation.x,  transform.localRotation.y,  scale * angle));
+            // Keeps the x and y angles LookAt set, so the creature still faces the player.
+            transform.localRotation = Quaternion.Euler(new Vector3(transform.localEulerAngles.x,  transform.localEulerAngles.y,  scale * angle));
         }
 
         //turn to stone
@@ -282,9 +281,14 @@ public class EneMove : MonoBehaviour {
                 break;
         }
      
-        // Runs after every collision, including non-matching ones, so the wave-end check sees
-        // destroyed creatures.
+        // Runs after every collision, including non-matching ones. Destroy is deferred, so a creature
+        // killed here is still listed; OnDestroy takes it off.
         GameManager.GM.UpdateKidsList();
+    }
+
+    void OnDestroy()
+    {
+        GameManager.GM.childrenOnTheLoose.Remove(gameObject);
     }
 
     void oldMove()

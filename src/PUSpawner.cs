@@ -5,6 +5,7 @@ public class PUSpawner : MonoBehaviour {
     public GameObject Pup;
     public GameObject spawnPoint;
     public bool spawnPup;
+    private bool wasMidWave;
 
 	void Start () {
 	
@@ -12,12 +13,12 @@ public class PUSpawner : MonoBehaviour {
 
     void Update()
     {
-        // Sets the flag every frame of a break, so one ticket spawns per frame while midWave
-        // holds.
-        if (GameManager.GM.midWave)
+        // Sets the flag only in the frame a break begins, so one ticket spawns per break.
+        if (GameManager.GM.midWave && !wasMidWave)
         {
             spawnPup = true;
         }
+        wasMidWave = GameManager.GM.midWave;
 
         if (spawnPup)
         {

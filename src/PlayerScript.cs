@@ -73,7 +73,7 @@ public class PlayerScript : MonoBehaviour {
             // Movement is disabled and the view tips 90 degrees onto its side.
             GetComponent<RigidbodyFirstPersonController>().enabled = false;
             VignetteAndChromaticAberration theActualScript = camToJuice.GetComponent<VignetteAndChromaticAberration>();
-            transform.localRotation = Quaternion.Euler(new Vector3(transform.localRotation.x, transform.localRotation.y, -90));
+            transform.localRotation = Quaternion.Euler(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -90));
             // Intensity pulses between 0 and 0.8, so the scene reloads only once the 20-second
             // timer is done and a pulse is at 0.6 or more.
             theActualScript.intensity = Mathf.PingPong(Time.time * .6f, .8f);

@@ -78,7 +78,11 @@ namespace UnityEngine
             {
                 live.Remove(g);
                 foreach (var c in g.components)
+                {
+                    if (c is MonoBehaviour b)
+                        Call(b, "OnDestroy");
                     c.destroyed = true;
+                }
                 foreach (var child in g.transform.children.ToArray())
                     DestroyNow(child.gameObject);
                 g.transform.SetParent(null, false);

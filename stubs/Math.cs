@@ -56,6 +56,16 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
+        /// <summary>The angles Euler takes back: x and y from where forward points, z from how far up has rolled.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                Vector3 f = this * Vector3.forward, r = this * Vector3.right, u = this * Vector3.up;
+                return new Vector3(-MathF.Asin(Mathf.Clamp(f.y, -1, 1)), MathF.Atan2(f.x, f.z), MathF.Atan2(r.y, u.y)) * Mathf.Rad2Deg;
+            }
+        }
+
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;

@@ -120,6 +120,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
         internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent { get; private set; }

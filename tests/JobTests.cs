@@ -185,6 +185,7 @@ public class JobTests
         float distance = Vector3.Distance(creature.transform.position, player.position);
         Do("wait 0.5");
         Assert.Equal(distance - speed * 0.5f, Vector3.Distance(creature.transform.position, player.position), 0.1);
+        Assert.True(Vector3.Dot(creature.transform.forward, (player.position - creature.transform.position).normalized) > 0.9f);
         Do("wait 7");
         Assert.Equal(1, Played("statue"));
         Assert.Equal(1, Played("hurt"));
@@ -202,7 +203,8 @@ public class JobTests
     {
         Game.Start(2);
         Do("wait 5.1");
-        One<SpawnManager>().EnetoSpawn = 0;
+        // With the spawner off, only the kills themselves keep the wave list current.
+        One<SpawnManager>().enabled = false;
         Assert.False(GameManager.GM.midWave);
         EneMove creature = Creatures()[0];
         float health = creature.health;
@@ -229,7 +231,7 @@ public class JobTests
         for (int shots = 0; Creatures().Length > 0 && shots < 20; shots++)
             Pelt(Creatures()[0], true);
         Assert.Empty(Creatures());
-        Do("wait 3");
+        Do("wait 0.04");
         Assert.True(GameManager.GM.midWave);
     }
 
@@ -311,19 +313,22 @@ public class JobTests
     }
 
     [Fact]
-    public void TicketsComeEachFrameOfABreakLastTheirTimerAndHealOnTouch()
+    public void ATicketComesOnceABreakLastsItsTimerAndHealsOnTouch()
     {
         Game.Start(2);
         var effect = One<VignetteAndChromaticAberration>();
         One<SpawnManager>().enabled = false;
         Do("wait 0.1");
-        Assert.Equal(5, GameObject.FindGameObjectsWithTag("Ticket").Length);
-        Do("wait 2");
-        Assert.InRange(GameObject.FindGameObjectsWithTag("Ticket").Length, 49, 51);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Ticket"));
+        Do("wait 1");
+        Assert.True(GameManager.GM.midWave);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Ticket"));
+
+        // The break ends; the field is still empty, so the next one begins with a new ticket.
         effect.intensity = 0.2f;
-        Do("axis Horizontal 1", "wait 1");
+        Do("wait 4", "axis Horizontal 1", "wait 0.9");
         Assert.Equal(0, effect.intensity);
-        Assert.NotEqual(0, Played("powerup"));
+        Assert.Equal(1, Played("powerup"));
     }
 
     [Fact]
