@@ -105,7 +105,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    /// <summary>Awake, Start, Update and OnCollisionEnter are found by name, as Unity does.</summary>
+    /// <summary>Awake, Start, Update, OnCollisionEnter and OnDestroy are found by name, as Unity does.</summary>
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
