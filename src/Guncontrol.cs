@@ -145,7 +145,7 @@ public class Guncontrol : MonoBehaviour {
 
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out hit, rayLength, (int)rayCastMask))
+            if (Physics.Raycast(ray, out hit, rayLength, rayCastMask))
             {
                 pickMeUp meUP = hit.collider.GetComponent<pickMeUp>();
                 if(meUP != null && !bullets.Contains(meUP.gameObject))

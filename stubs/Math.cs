@@ -190,6 +190,6 @@ namespace UnityEngine
     {
         public int value;
 
-        public static explicit operator int(LayerMask mask) => mask.value;
+        public static implicit operator int(LayerMask mask) => mask.value;
     }
 }
