@@ -147,11 +147,11 @@ public class Guncontrol : MonoBehaviour {
 
             if (Physics.Raycast(ray, out hit, rayLength, rayCastMask))
             {
-                pickMeUp meUP = hit.collider.GetComponent<pickMeUp>();
-                if(meUP != null && !bullets.Contains(meUP.gameObject))
+                pickMeUp ball = hit.collider.GetComponent<pickMeUp>();
+                if(ball != null && !bullets.Contains(ball.gameObject))
                 {
                     sucking = true;
-                    objToSuck = meUP.gameObject; 
+                    objToSuck = ball.gameObject; 
                 }     
             }
 
