@@ -97,11 +97,11 @@ public class EneMove : MonoBehaviour {
 
             // The ray starts at the creature's own origin, so rayLength must reach past its own
             // collider to find the player.
-            Vector3 fwd = transform.position + new Vector3(0, 0, 0);
+            Vector3 origin = transform.position;
             Vector3 direc = transform.TransformDirection(Vector3.forward);
              RaycastHit hit;
 
-            Physics.Raycast(fwd, direc, out hit, rayLength);
+            Physics.Raycast(origin, direc, out hit, rayLength);
              // Raycast leaves hit empty when nothing is struck, hence the null check before
              // reading the tag.
              if (hit.collider != null && hit.collider.tag == "Player")
@@ -127,7 +127,7 @@ public class EneMove : MonoBehaviour {
                 screamSource.loop = false;
                 screamSource.Play();
             }
-            Debug.DrawRay(fwd, direc*rayLength, Color.red);
+            Debug.DrawRay(origin, direc*rayLength, Color.red);
 
 
 
