@@ -51,13 +51,12 @@ public class EneMove : MonoBehaviour {
 
 
         //assign enemy color
-        int i = Random.Range(0, enemyColors.Length); 
-        myColorNumber = i;
+        myColorNumber = Random.Range(0, enemyColors.Length);
         // Both renderers are indexed directly, so colorTheseMeshes needs at least two entries.
-        colorTheseMeshes[0].material.SetColor("_Color", enemyColors[i]);
-        colorTheseMeshes[1].material.SetColor("_Color", enemyColors[i]);
-        colorTheseMeshes[0].material.SetColor("_EmissionColor", enemyColors[i]);
-        colorTheseMeshes[1].material.SetColor("_EmissionColor", enemyColors[i]);
+        colorTheseMeshes[0].material.SetColor("_Color", enemyColors[myColorNumber]);
+        colorTheseMeshes[1].material.SetColor("_Color", enemyColors[myColorNumber]);
+        colorTheseMeshes[0].material.SetColor("_EmissionColor", enemyColors[myColorNumber]);
+        colorTheseMeshes[1].material.SetColor("_EmissionColor", enemyColors[myColorNumber]);
         isWalking = true;
         //Age Groups
         if (gameObject.tag == "Old")
