@@ -39,29 +39,29 @@ public class PlayerScript : MonoBehaviour {
         if (takeDamage)
         {
             
-            VignetteAndChromaticAberration theActualScript = camToJuice.GetComponent<VignetteAndChromaticAberration>();
+            VignetteAndChromaticAberration vignette = camToJuice.GetComponent<VignetteAndChromaticAberration>();
             // Aberration ramps up to the creature's dmg value, then the vignette hardens once.
-            theActualScript.chromaticAberration = Mathf.MoveTowards(theActualScript.chromaticAberration, damage, Time.deltaTime * hurtSpeed);
-            if (theActualScript.chromaticAberration >= damage)
+            vignette.chromaticAberration = Mathf.MoveTowards(vignette.chromaticAberration, damage, Time.deltaTime * hurtSpeed);
+            if (vignette.chromaticAberration >= damage)
             {
                 takeDamage = false;
-                Debug.Log("BEFORE " + theActualScript.intensity);
-                theActualScript.intensity += .2f;
-                Debug.Log("AFTER " + theActualScript.intensity);
+                Debug.Log("BEFORE " + vignette.intensity);
+                vignette.intensity += .2f;
+                Debug.Log("AFTER " + vignette.intensity);
             }
         }
 
         //vingette has returned healthy
         else
         {
-            VignetteAndChromaticAberration theActualScript = camToJuice.GetComponent<VignetteAndChromaticAberration>();
+            VignetteAndChromaticAberration vignette = camToJuice.GetComponent<VignetteAndChromaticAberration>();
             // Eases aberration back to its 0.2 resting level after a hit.
-            if (theActualScript.chromaticAberration > .2f)
+            if (vignette.chromaticAberration > .2f)
             {
-                theActualScript.chromaticAberration = Mathf.MoveTowards(theActualScript.chromaticAberration, .2f, Time.deltaTime * hurtSpeed);
+                vignette.chromaticAberration = Mathf.MoveTowards(vignette.chromaticAberration, .2f, Time.deltaTime * hurtSpeed);
             }
             // A fifth hit from zero takes intensity to 1.0, past 0.8, which is death.
-            if (theActualScript.intensity > .8f )
+            if (vignette.intensity > .8f )
             {
                 isDead = true;
             }
@@ -72,13 +72,13 @@ public class PlayerScript : MonoBehaviour {
         {
             // Movement is disabled and the view tips 90 degrees onto its side.
             GetComponent<RigidbodyFirstPersonController>().enabled = false;
-            VignetteAndChromaticAberration theActualScript = camToJuice.GetComponent<VignetteAndChromaticAberration>();
+            VignetteAndChromaticAberration vignette = camToJuice.GetComponent<VignetteAndChromaticAberration>();
             transform.localRotation = Quaternion.Euler(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -90));
             // Intensity pulses between 0 and 0.8, so the scene reloads only once the 20-second
             // timer is done and a pulse is at 0.6 or more.
-            theActualScript.intensity = Mathf.PingPong(Time.time * .6f, .8f);
+            vignette.intensity = Mathf.PingPong(Time.time * .6f, .8f);
             deathTimer -= Time.deltaTime;
-            if(deathTimer <= 0 && theActualScript.intensity >= .6f)
+            if(deathTimer <= 0 && vignette.intensity >= .6f)
             {
                 SceneManager.LoadScene(0);
             }
@@ -87,13 +87,13 @@ public class PlayerScript : MonoBehaviour {
         //pickup health ticket
         if (refill)
         {
-            VignetteAndChromaticAberration theActualScript = camToJuice.GetComponent<VignetteAndChromaticAberration>();
+            VignetteAndChromaticAberration vignette = camToJuice.GetComponent<VignetteAndChromaticAberration>();
             // Dividing by 1000 makes the heal slow; below 0.2 it snaps straight to zero.
-            theActualScript.intensity =  Mathf.Lerp(theActualScript.intensity, 0, Time.deltaTime * hurtSpeed / 1000);
-            if (theActualScript.intensity < .2)
+            vignette.intensity =  Mathf.Lerp(vignette.intensity, 0, Time.deltaTime * hurtSpeed / 1000);
+            if (vignette.intensity < .2)
             {
-                theActualScript.intensity = 0;
-                if(theActualScript.intensity == 0)
+                vignette.intensity = 0;
+                if(vignette.intensity == 0)
                 {
                     refill = false;
                 }
