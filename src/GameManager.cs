@@ -137,40 +137,40 @@ public class GameManager : MonoBehaviour {
     {
         // Any real count beats 9999, so one of the five branches always wins; ties go to the
         // earlier colour.
-        int tempInt = 9999;
-        string tempString = "black";
+        int fewestBalls = 9999;
+        string fewestColor = "black";
 
-        if (blues.Length < tempInt)
+        if (blues.Length < fewestBalls)
         {
-            tempInt = blues.Length;
-            tempString = "blues";
+            fewestBalls = blues.Length;
+            fewestColor = "blues";
         }
 
-        if (yellows.Length < tempInt)
+        if (yellows.Length < fewestBalls)
         {
-            tempInt = yellows.Length;
-            tempString = "yellows";
+            fewestBalls = yellows.Length;
+            fewestColor = "yellows";
         }
 
-        if (whites.Length < tempInt)
+        if (whites.Length < fewestBalls)
         {
-            tempInt = whites.Length;
-            tempString = "whites";
+            fewestBalls = whites.Length;
+            fewestColor = "whites";
         }
 
-        if (blacks.Length < tempInt)
+        if (blacks.Length < fewestBalls)
         {
-            tempInt = blacks.Length;
-            tempString = "blacks";
+            fewestBalls = blacks.Length;
+            fewestColor = "blacks";
         }
 
-        if (reds.Length < tempInt)
+        if (reds.Length < fewestBalls)
         {
-            tempInt = reds.Length;
-            tempString = "reds";
+            fewestBalls = reds.Length;
+            fewestColor = "reds";
         }
         // ballPrefabs order must be blue, yellow, white, black, red to match these cases.
-        switch (tempString)
+        switch (fewestColor)
         {
             case "blues":
                 Instantiate(ballPrefabs[0], ballFountain.transform.position, Quaternion.identity);
