@@ -3,15 +3,15 @@ using UnityEngine;
 public class ClippingPlaneEffect : MonoBehaviour {
 
     /// <summary>
-    /// Starts at the same 100 units Start sets, so the first frames show nothing nearer than 100
-    /// before the reveal begins.
+    /// Start sets the near plane to this, so the first frames show nothing nearer than 100 before
+    /// the reveal begins.
     /// </summary>
     private float planeDist = 100f;
     public float zoomSpeed;
 
 	// Use this for initialization
 	void Start () {
-        GetComponent<Camera>().nearClipPlane = 100f;
+        GetComponent<Camera>().nearClipPlane = planeDist;
 	}
 	
 	// Update is called once per frame
